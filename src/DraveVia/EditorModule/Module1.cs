@@ -1,0 +1,1888 @@
+using CloudStoragePicker;
+using Microsoft.Win32;
+using System;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.Reflection;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Runtime.Versioning;
+using System.Security;
+using System.Security.Policy;
+using System.Threading;
+
+internal partial class Module1 {
+	[FixedAddressValueType]
+	internal static int initFlag;
+
+	[FixedAddressValueType]
+	internal static bsj.a slotA;
+
+	[FixedAddressValueType]
+	internal static bool loadFailed;
+
+	[FixedAddressValueType]
+	internal static bsj.a slotF;
+
+	[FixedAddressValueType]
+	internal static int refCount;
+
+	[FixedAddressValueType]
+	internal static bsj.a slotK;
+
+	[FixedAddressValueType]
+	internal static bsj.a slotN;
+
+	[FixedAddressValueType]
+	internal static uint bufferSize;
+
+	[FixedAddressValueType]
+	internal static unsafe delegate*<void>* bufferPtr;
+
+	[FixedAddressValueType]
+	internal static unsafe delegate*<void>* bufferPtrCopy;
+
+	[FixedAddressValueType]
+	internal static unsafe void* handleSlot;
+
+	[FixedAddressValueType]
+	internal static int lockDepth;
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* h();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void a(int param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern void g();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void a(uint param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void a(string param0, Exception param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void fr(string param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void f();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void a(Exception param0, Exception param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void a(EventHandler param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern void e();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* e(void* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* d(void* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* d();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bsv* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bsd* param1, bwk param2, bwm param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwn s(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void r(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bsd* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxd* param0, bwk param1, char* param2,
+		int* param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwm k(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bwm param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* j(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void b(bxd* param0, void* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bsd* param1, bwk param2,
+		bwm param3, void* param4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bsd* param1, void* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxd* param0, bwk param1, char* param2,
+		int* param3, void* param4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool i(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool h(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, void* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwk g(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwq f(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bsx e(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe long d(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxd* param0, char* param1,
+		int* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void q(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bsx param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, long param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void c(bxd* param0, char* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void p(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void o(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* a(bxp* param0, uint param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong a(bxp* param0, bwk param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* gb(uint param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern int c();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int c(void* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(char* param0, uint param1, char* param2);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(void* param0, int param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void b(void* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(void* param0, void* param1, int param2,
+		void* param3);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(void* param0, void* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(br5* param0, br5* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxa* param0, bxb* param1,
+		bsd* param2, char* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8,
+		[MarshalAs(UnmanagedType.U1)] bool param9,
+		[MarshalAs(UnmanagedType.U1)] bool param10,
+		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
+		int* param13, bwu* param14, char* param15, char* param16,
+		uint param17, br5* param18, ulong param19);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxa* param0, bxc* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
+		char* param8, int* param9, char* param10, char* param11,
+		uint param12, br5* param13, ulong param14);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool n(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void m(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong a(bxd* param0, bwk param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bwk param1,
+		ulong param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwl c(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe char* b(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int b(bxd* param0, bwk param1, char* param2,
+		int* param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int gc(bxd* param0, bwk param1, char* param2,
+		int* param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bw2* b(bxd* param0, bwk param1, bwp param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bw3* a(bxd* param0, bwk param1, bwp param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bwk param1, bwo param2,
+		bwp param3, bsb** param4, int* param5);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwv a(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bwv param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bw5* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void l(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxe* gd(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bxe* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxb* ge(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void b(bxd* param0, bxb* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxf* gf(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bxf* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxg* gg(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bxg* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxh* gh(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(bxd* param0, bxh* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, char* param1, uint param2,
+		char* param3, uint param4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, ulong* param1,
+		ulong* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int gi(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong gj(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gk(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gl(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gm(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gn(bxd* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxe* param1,
+		bsd* param2, char* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8,
+		[MarshalAs(UnmanagedType.U1)] bool param9,
+		[MarshalAs(UnmanagedType.U1)] bool param10,
+		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
+		int* param13, bwu* param14, char* param15, br5* param16);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxi* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
+		char* param8, int* param9, char* param10, br5* param11);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxb* param1,
+		bsd* param2, char* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8,
+		[MarshalAs(UnmanagedType.U1)] bool param9,
+		[MarshalAs(UnmanagedType.U1)] bool param10,
+		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
+		int* param13, bwu* param14, char* param15, char* param16,
+		uint param17, br5* param18, ulong param19);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxc* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
+		char* param8, int* param9, char* param10, char* param11,
+		uint param12, br5* param13, ulong param14);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxb* param1, char* param2,
+		bsd* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8,
+		[MarshalAs(UnmanagedType.U1)] bool param9,
+		[MarshalAs(UnmanagedType.U1)] bool param10,
+		[MarshalAs(UnmanagedType.U1)] bool param11,
+		[MarshalAs(UnmanagedType.U1)] bool param12, char* param13,
+		char* param14);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxe* param1, char* param2,
+		bsd* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxg* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxf* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxe* param1, bxh* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bxb* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, bsd* param1, char* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool b(bxd* param0, char* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(bxd* param0, char* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* a(bxd* param0, uint param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void* a(byk* param0, uint param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool l(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwl c(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe char* b(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bw2* b(byk* param0, bwk param1, bwp param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bw3* a(byk* param0, bwk param1, bwp param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bwk param1, bwo param2,
+		bwp param3, bsb** param4, int* param5);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bwv a(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void fu(byk* param0, bwv param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxe* k(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(byk* param0, bxe* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxb* j(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void b(byk* param0, bxb* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxf* i(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(byk* param0, bxf* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxg* h(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(byk* param0, bxg* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxh* g(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(byk* param0, bxh* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int f(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong e(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool d(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool go(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gp(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool gq(byk* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong a(byk* param0, bwk param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bwk param1, ulong param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxe* param1, char* param2,
+		bsd* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxb* param1, char* param2,
+		bsd* param3, char* param4, char* param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8,
+		[MarshalAs(UnmanagedType.U1)] bool param9,
+		[MarshalAs(UnmanagedType.U1)] bool param10,
+		[MarshalAs(UnmanagedType.U1)] bool param11,
+		[MarshalAs(UnmanagedType.U1)] bool param12, char* param13,
+		char* param14);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxf* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxg* param1,
+		bsd* param2, char* param3, char* param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5,
+		[MarshalAs(UnmanagedType.U1)] bool param6,
+		[MarshalAs(UnmanagedType.U1)] bool param7,
+		[MarshalAs(UnmanagedType.U1)] bool param8);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxe* param1, bxh* param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(byk* param0, bxb* param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern ushort b();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxo* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe char* a(char* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxo* param0, char* param1, uint param2,
+		uint param3, bxo** param4);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern int a();
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bxo* param0, char* param1,
+		uint* param2, uint* param3, byte* param4,
+		uint* param5);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bw3* a(bsb* param0, char* param1);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(br5* param0, char* param1, int param2);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.StdCall),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bsd* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(void* param0);
+
+	[DllImport("", EntryPoint="", SetLastError=true,
+		CallingConvention=CallingConvention.Cdecl),
+	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(char* param0, uint param1, char* param2,
+		uint param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bza* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bzb* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bzi* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bzj* param0, char* param1, uint param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int a(bzk* param0, char* param1, uint param2);
+
+	internal static bool IsNotMaxValue() {
+		return dn != 0xffffffff;
+	}
+
+	internal static bool IsOne() {
+		return dn == 1;
+	}
+
+	internal static bool IsZero() {
+		return dn == 0;
+	}
+
+	internal static bool IsHighNotMaxValue() {
+		return dh != 0xffffffff;
+	}
+
+	internal static bool HasNoPendingState() {
+		return dn == 0xffffffff || dh != 0xffffffff || (dn != 1 && dn != 0);
+	}
+
+	internal static unsafe int KeepAliveStub(void* cookie) {
+		GC.KeepAlive(2147483647);
+
+		return 0;
+	}
+
+	internal static bool IsActiveState() {
+		return am() && !ep ||
+			al() && !er && dk == 0;
+	}
+
+	internal static bool GetEqFlag() {
+		return eq;
+	}
+
+	internal static void ResetEh() {
+		refCount = 0;
+	}
+
+	internal static void ResetInitFlag() {
+		initFlag = 0;
+	}
+
+	internal static void ResetLoadFailed() {
+		loadFailed = false;
+	}
+
+	internal static void ResetSlotK() {
+		slotK = default(bsj.a);
+	}
+
+	internal static void ResetSlotF() {
+		slotF = default(bsj.a);
+	}
+
+	internal static void ResetSlotN() {
+		slotN = default(bsj.a);
+	}
+
+	internal static void ResetSlotA() {
+		slotA = default(bsj.a);
+	}
+
+	internal static unsafe void InitDefaultDomain(LoadContext* context) {
+		SetMessageTarget((MessageHandle*)context,
+			"The C++ module failed to load while attempting to initialize " +
+			"the default appdomain.\n");
+
+		ai();
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void RegisterUnloadEvents(LoadContext* context) {
+		SetMessageTarget((MessageHandle*)context,
+			"The C++ module failed to load during registration for the " +
+			"unload events.\n");
+
+		a(new EventHandler(OnUnloadEvent));
+	}
+
+	internal static void ReleaseManaged() {
+		j();
+	}
+
+	internal static unsafe int ResetDomainState(void* cookie) {
+		m();
+
+		ep = false;
+
+		if (fa) {
+			e();
+
+			dk = 0;
+			fa = false;
+		}
+
+		er = false;
+
+		return 0;
+	}
+
+	[PrePrepareMethod,
+	 ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal static void OnUnloadEvent(object sender, EventArgs args) {
+		if (refCount != 0) {
+			if (Interlocked.Exchange(ref initFlag, 1) == 0) {
+				bool lastUser = Interlocked.Decrement(ref es) == 0;
+
+				j();
+
+				if (lastUser) {
+					z();
+				}
+			}
+		}
+	}
+
+	[DebuggerStepThrough,
+	 ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal static unsafe void HandleUnloadError(LoadContext* context,
+		Exception error) {
+		try {
+			bool lastUser = Interlocked.Decrement(ref es) == 0;
+
+			ReleaseManaged();
+
+			if (lastUser) {
+				z();
+			}
+		} catch (Exception inner) {
+			a(error, inner);
+		} catch {
+			a(error, null);
+		}
+	}
+
+	[DebuggerStepThrough,
+	 ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal static unsafe void LoadModule(LoadContext* context) {
+		bool counted = false;
+
+		RuntimeHelpers.PrepareConstrainedRegions();
+
+		try {
+			SetMessageTarget((MessageHandle*)context,
+				"The C++ module failed to load.\n");
+
+			RuntimeHelpers.PrepareConstrainedRegions();
+
+			try {
+			} finally {
+				Interlocked.Increment(ref es);
+
+				counted = true;
+			}
+
+			d(context);
+		} catch (Exception error) {
+			if (counted) {
+				HandleUnloadError(context, error);
+			}
+
+			a(GetMessageText((MessageHandle*)context), error);
+		} catch {
+			if (counted) {
+				HandleUnloadError(context, null);
+			}
+
+			a(GetMessageText((MessageHandle*)context), null);
+		}
+	}
+
+	internal static unsafe LoadContext* CreateLoadContext(LoadContext* context) {
+		AllocMessageHandle((MessageHandle*)context);
+
+		return context;
+	}
+
+	internal static unsafe void FreeLoadContext(LoadContext* context) {
+		FreeMessageHandle((MessageHandle*)context);
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe MessageHandle* AllocMessageHandle(MessageHandle* holder) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreeMessageHandle(MessageHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe MessageHandle* SetMessageTarget(MessageHandle* holder,
+		string message) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = message;
+
+		return holder;
+	}
+
+	internal static unsafe string GetMessageText(MessageHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (string)handle.Target;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe ValueType GetSlotValue() {
+		if (handleSlot != null) {
+			IntPtr handlePtr = new IntPtr(handleSlot);
+
+			return (ValueType)GCHandle.FromIntPtr(handlePtr);
+		} else {
+			return null;
+		}
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void SetSlotValue(object value) {
+		handleSlot = null;
+
+		a(value);
+	}
+
+	[DebuggerStepThrough]
+	internal static bool HasHandleTarget() {
+		return x() != null;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void EnterLoadScope() {
+		if (!HasHandleTarget()) {
+			object lockObject = new object();
+
+			handleSlot = null;
+
+			a(lockObject);
+
+			lockDepth = 0;
+		}
+
+		lockDepth++;
+	}
+
+	[DebuggerStepThrough]
+	internal static void ExitLoadScope() {
+		lockDepth--;
+
+		if (lockDepth == 0) {
+			w();
+		}
+	}
+
+	[DebuggerStepThrough]
+	internal static void EnterLock() {
+		Monitor.Enter(x());
+	}
+
+	[DebuggerStepThrough]
+	internal static void ExitLock() {
+		Monitor.Exit(x());
+	}
+
+	[DebuggerStepThrough]
+	internal static bool TryEnterLock() {
+		bool entered = false;
+
+		if (HasHandleTarget()) {
+			Monitor.Enter(x());
+
+			entered = true;
+		}
+
+		return entered;
+	}
+
+	[DebuggerStepThrough]
+	internal static bool TryExitLock() {
+		bool exited = false;
+
+		if (HasHandleTarget()) {
+			Monitor.Exit(x());
+
+			exited = true;
+		}
+
+		return exited;
+	}
+
+	[DebuggerStepThrough]
+	internal static bool EnterScopeChecked() {
+		EnterLoadScope();
+
+		return HasHandleTarget();
+	}
+
+	[DebuggerStepThrough]
+	internal static void LeaveScope() {
+		--lockDepth;
+
+		if (lockDepth == 0) {
+			w();
+		}
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe int InitAuxBuffer() {
+		bool expected = true;
+
+		int result = 0;
+
+		if (EnterScopeChecked() == expected) {
+			IntPtr memory = Marshal.AllocHGlobal(128);
+
+			fi = (delegate*<void>*)e((void *)memory);
+			fj = fi;
+
+			fg = 32;
+
+			result = 1;
+		}
+
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe int InitBuffer() {
+		bool expected = true;
+
+		if (EnterScopeChecked() == expected) {
+			IntPtr memory = Marshal.AllocHGlobal(128);
+
+			bufferPtr = (delegate*<void>*)e((void *)memory);
+			bufferPtrCopy = bufferPtr;
+
+			bufferSize = 32;
+		}
+
+		return 1;
+	}
+
+	[DebuggerStepThrough]
+	internal static ModuleHandle GetModuleHandleOfBridge() {
+		return typeof(bsu).Module.ModuleHandle;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe delegate*<void*> ResolveFunctionPointer(
+		delegate*<void*> token) {
+		IntPtr functionPtr;
+
+		RuntimeMethodHandle methodHandle;
+
+		ModuleHandle module = GetModuleHandleOfBridge();
+
+		methodHandle = module.ResolveMethodHandle((int)(void *)token);
+		functionPtr = methodHandle.GetFunctionPointer();
+
+		return (delegate*<void*>)functionPtr.ToPointer();
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreeCallbackHandle(GcHandleHolder* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	internal static unsafe PickerCallbackBridge GetCallbackTarget(
+		GcHandleHolder* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (PickerCallbackBridge)handle.Target;
+	}
+
+	internal static unsafe PickerHandle* AllocPickerHandle(PickerHandle* holder,
+		Picker picker) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(picker);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreePickerHandle(PickerHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	internal static unsafe string[] SplitSemicolonList(char* text) {
+		if (text == null) {
+			return null;
+		}
+
+		return (new string(text)).Split(
+			(new char[] {
+				';'
+			}),
+			StringSplitOptions.RemoveEmptyEntries
+		);
+	}
+
+	internal static unsafe int GetShortDescription(byk* bridge, bwk kind,
+		char* buffer, int* length) {
+		string description;
+
+		try {
+			description = GetPickerFromHandle(
+				(PickerHandle*)((byte *)bridge + 4152)).ShortDesc;
+
+			if (buffer == null && *length == 0) {
+				*length = description.Length + 1;
+
+				return 0;
+			}
+
+			a(buffer, (uint)(*length), description, uint.MaxValue);
+
+			return description.Length;
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return -1;
+		}
+	}
+
+	internal static unsafe int GetLongDescription(byk* bridge, bwk kind,
+		char* buffer, int* length) {
+		string description;
+
+		try {
+			description = GetPickerFromHandle(
+				(PickerHandle*)((byte *)bridge + 4152)).LongDesc;
+
+			if (buffer == null && *length == 0) {
+				*length = description.Length + 1;
+
+				return 0;
+			}
+
+			a(buffer, (uint)(*length), description, uint.MaxValue);
+
+			return description.Length;
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return -1;
+		}
+	}
+
+	internal static unsafe void SetHostAppId(byk* bridge, bwv hostKind) {
+		string appId;
+
+		IntPtr callbackPtr = new IntPtr(*(int *)((byte *)bridge + 4148));
+
+		GCHandle callbackHandle = (GCHandle)callbackPtr;
+
+		((PickerCallbackBridge)callbackHandle.Target).MarkDone();
+
+		if (hostKind != (bwv)2) {
+			appId = "<HOST_APP_ID>";
+		} else {
+			appId = "<MAIL_HOST_APP_ID>";
+		}
+
+		IntPtr pickerPtr = new IntPtr(*(int *)((byte *)bridge + 4152));
+
+		GCHandle pickerHandle = (GCHandle)pickerPtr;
+
+		((Picker)pickerHandle.Target).InitHostAppId(appId);
+	}
+
+	internal static unsafe DownloadListNative* CreateDownloadList(byk* bridge) {
+		DownloadListNative* result;
+
+		try {
+			DownloadListNative* memory = (DownloadListNative*)gb(12);
+
+			try {
+				if (memory != null) {
+					result = a(memory,
+						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
+				} else {
+					result = null;
+				}
+
+				return result;
+			} catch {
+				b((void *)memory);
+
+				throw;
+			}
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return null;
+		}
+	}
+
+	internal static unsafe void* FreeDownloadList(DownloadListNative* list,
+		uint flags) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 8) = 0;
+
+		if ((flags & 1) != 0) {
+			b((void *)list);
+		}
+
+		return (void *)list;
+	}
+
+	internal static unsafe void FreeDownloadListHandle(DownloadListNative* list) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 8) = 0;
+	}
+
+	internal static unsafe UploadListNative* CreateUploadList(byk* bridge) {
+		UploadListNative* result;
+
+		try {
+			UploadListNative* memory = (UploadListNative*)gb(12);
+
+			try {
+				if (memory != null) {
+					result = a(memory,
+						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
+				} else {
+					result = null;
+				}
+
+				return result;
+			} catch {
+				b((void *)memory);
+
+				throw;
+			}
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return null;
+		}
+	}
+
+	internal static unsafe void* FreeUploadList(UploadListNative* list,
+		uint flags) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 8) = 0;
+
+		if ((flags & 1) != 0) {
+			b((void *)list);
+		}
+
+		return (void *)list;
+	}
+
+	internal static unsafe void FreeUploadListHandle(UploadListNative* list) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 8) = 0;
+	}
+
+	internal static unsafe SharedListNative* CreateSharedList(byk* bridge) {
+		SharedListNative* result;
+
+		try {
+			SharedListNative* memory = (SharedListNative*)gb(8);
+
+			try {
+				if (memory != null) {
+					result = a(memory,
+						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
+				} else {
+					result = null;
+				}
+
+				return result;
+			} catch {
+				b((void *)memory);
+
+				throw;
+			}
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return null;
+		}
+	}
+
+	internal static unsafe void* FreeSharedList(SharedListNative* list,
+		uint flags) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 4));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 4) = 0;
+
+		if ((flags & 1) != 0) {
+			b((void *)list);
+		}
+
+		return (void *)list;
+	}
+
+	internal static unsafe void FreeSharedListHandle(SharedListNative* list) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 4));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)((byte *)list + 4) = 0;
+	}
+
+	internal static unsafe bool GetUserInfo2(byk* bridge, char* userBuffer,
+		uint userLength, char* detailBuffer, uint detailLength) {
+		string user = null;
+
+		string detail = null;
+
+		try {
+			GetPicker((PickerHandle*)((byte *)bridge + 4152))
+				.GetUserInfo(out user, out detail);
+
+			a(userBuffer, userLength, user, uint.MaxValue);
+			a(detailBuffer, detailLength, detail, uint.MaxValue);
+
+			return true;
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return false;
+		}
+	}
+
+	internal static unsafe bool Logout(byk* bridge, char* account) {
+		try {
+			Picker picker = GetPicker((PickerHandle*)((byte *)bridge + 4152));
+
+			string accountName;
+
+			if (account == null) {
+				accountName = null;
+			} else {
+				accountName = new string(account);
+			}
+
+			picker.Logout(accountName);
+
+			return true;
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return false;
+		}
+	}
+
+	internal static unsafe bool RunDownloadRequest(byk* bridge, bw5* request) {
+		try {
+			GetCallbackOwner((GcHandleHolder*)((byte *)bridge + 4148))
+				.SetNativeTarget((bwz*)request);
+
+			return true;
+		} catch (Exception error) {
+			a(bridge, error);
+
+			return false;
+		}
+	}
+
+	internal static unsafe RegistryKey OpenRegistryKey(byk* bridge) {
+		bool isPerfData = *(int *)((byte *)bridge + 4136) == -2147483644;
+
+		Type handleType = Type.GetType("Microsoft.Win32.SafeHandles" +
+			".SafeRegistryHandle");
+
+		Type[] handleArgTypes = new Type[2];
+
+		handleArgTypes[0] = typeof(IntPtr);
+		handleArgTypes[1] = typeof(bool);
+
+		ConstructorInfo handleCtor = handleType.GetConstructor(
+			BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public,
+			null, handleArgTypes, null);
+
+		object[] handleArgs = new object[2];
+
+		handleArgs[0] = new IntPtr(*(int *)((byte *)bridge + 4136));
+		handleArgs[1] = isPerfData;
+
+		object safeHandle = handleCtor.Invoke(handleArgs);
+
+		Type keyType = typeof(RegistryKey);
+
+		Type[] fromHandleArgTypes = new Type[1];
+
+		fromHandleArgTypes[0] = handleType;
+
+		MethodInfo fromHandle = keyType.GetMethod("FromHandle",
+			BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly,
+			null, fromHandleArgTypes, null);
+
+		object key;
+		if (fromHandle != null) {
+			object[] fromHandleArgs = new object[1];
+
+			fromHandleArgs[0] = safeHandle;
+
+			key = fromHandle.Invoke(null, fromHandleArgs);
+		} else {
+			/* No FromHandle so do it the hard way */
+
+			Type[] keyArgTypes = new Type[5];
+
+			keyArgTypes[0] = handleType;
+			keyArgTypes[1] = typeof(bool);
+			keyArgTypes[2] = typeof(bool);
+			keyArgTypes[3] = typeof(bool);
+			keyArgTypes[4] = typeof(bool);
+
+			ConstructorInfo keyCtor = keyType.GetConstructor(
+				BindingFlags.NonPublic | BindingFlags.Instance, null,
+				keyArgTypes, null);
+
+			object[] keyArgs = new object[5];
+
+			keyArgs[0] = safeHandle;
+			keyArgs[1] = true;
+			keyArgs[2] = false;
+			keyArgs[3] = false;
+			keyArgs[4] = isPerfData;
+
+			key = keyCtor.Invoke(keyArgs);
+		}
+
+		return ((RegistryKey)key).CreateSubKey(
+			new string(*(char* *)((byte *)bridge + 4140)));
+	}
+
+	internal static unsafe IntPtr GetHandleOrNull(byk* bridge, bsd* window) {
+		if (window != null && a(window) == 0) {
+			return IntPtr.Zero;
+		}
+
+		IntPtr result = (IntPtr)window;
+
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreeDownloadHandle(DownloadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreeUploadHandle(UploadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe void FreeSharedHandle(SharedListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Free();
+
+		*(int *)holder = 0;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe GcHandleHolder* AllocCallbackHandle(
+		GcHandleHolder* holder) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[SpecialName]
+	internal static unsafe GcHandleHolder* CopyCallbackHandle(
+		GcHandleHolder* holder, GcHandleHolder* source) {
+		IntPtr sourcePtr = new IntPtr(*(int *)source);
+
+		GCHandle sourceHandle = (GCHandle)sourcePtr;
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(sourceHandle.Target);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe GcHandleHolder* SetCallbackTarget(
+		GcHandleHolder* holder, PickerCallbackBridge callback) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = callback;
+
+		return holder;
+	}
+
+	internal static unsafe PickerCallbackBridge GetCallbackOwner(
+		GcHandleHolder* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (PickerCallbackBridge)handle.Target;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe PickerHandle* AllocPickerHandleEmpty(
+		PickerHandle* holder) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(null);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe PickerHandle* SetPickerTarget(PickerHandle* holder,
+		Picker picker) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = picker;
+
+		return holder;
+	}
+
+	internal static unsafe PickerHandle* CopyPickerHandle(PickerHandle* holder,
+		PickerHandle* source) {
+		IntPtr sourcePtr = new IntPtr(*(int *)source);
+
+		GCHandle sourceHandle = (GCHandle)sourcePtr;
+
+		Picker picker = (Picker)sourceHandle.Target;
+
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = picker;
+
+		return holder;
+	}
+
+	internal static unsafe Picker GetPicker(PickerHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (Picker)handle.Target;
+	}
+
+	internal static unsafe Picker GetPickerFromHandle(PickerHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (Picker)handle.Target;
+	}
+
+	internal static unsafe DownloadList GetDownloadListFromNative(
+		DownloadListNative* list) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (DownloadList)handle.Target;
+	}
+
+	internal static unsafe void SetDownloadListOnNative(DownloadListNative* list,
+		DownloadList value) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = value;
+	}
+
+	internal static unsafe UploadList GetUploadListFromNative(
+		UploadListNative* list) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 8));
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (UploadList)handle.Target;
+	}
+
+	internal static unsafe void SetSharedListOnNative(SharedListNative* list,
+		SharedList value) {
+		IntPtr handlePtr = new IntPtr(*(int *)((byte *)list + 4));
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = value;
+	}
+
+	internal static unsafe DownloadListHandle* AllocDownloadHandle(
+		DownloadListHandle* holder, DownloadList list) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(list);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe DownloadListHandle* SetDownloadHandleTarget(
+		DownloadListHandle* holder, DownloadList list) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = list;
+
+		return holder;
+	}
+
+	internal static unsafe DownloadList GetDownloadHandleTarget(
+		DownloadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (DownloadList)handle.Target;
+	}
+
+	internal static unsafe DownloadList GetDownloadHandleValue(
+		DownloadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (DownloadList)handle.Target;
+	}
+
+	internal static unsafe UploadListHandle* AllocUploadHandle(
+		UploadListHandle* holder, UploadList list) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(list);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	internal static unsafe UploadList GetUploadHandleTarget(
+		UploadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (UploadList)handle.Target;
+	}
+
+	internal static unsafe UploadList GetUploadHandleValue(
+		UploadListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (UploadList)handle.Target;
+	}
+
+	internal static unsafe SharedListHandle* AllocSharedHandle(
+		SharedListHandle* holder, SharedList list) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(list);
+
+		*(int *)holder = (int)handlePtr;
+
+		return holder;
+	}
+
+	[DebuggerStepThrough]
+	internal static unsafe SharedListHandle* SetSharedHandleTarget(
+		SharedListHandle* holder, SharedList list) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+		handle.Target = list;
+
+		return holder;
+	}
+
+	internal static unsafe SharedList GetSharedHandleTarget(
+		SharedListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (SharedList)handle.Target;
+	}
+
+	internal static unsafe SharedList GetSharedHandleValue(
+		SharedListHandle* holder) {
+		IntPtr handlePtr = new IntPtr(*(int *)holder);
+
+		GCHandle handle = (GCHandle)handlePtr;
+
+		return (SharedList)handle.Target;
+	}
+
+	internal static unsafe void WriteSystemTime(by6* target, DateTime time) {
+		*(short *)target = (short)time.Year;
+		*(short *)((byte *)target + 2) = (short)time.Month;
+		*(short *)((byte *)target + 4) = (short)time.DayOfWeek;
+		*(short *)((byte *)target + 6) = (short)time.Day;
+		*(short *)((byte *)target + 8) = (short)time.Hour;
+		*(short *)((byte *)target + 10) = (short)time.Minute;
+		*(short *)((byte *)target + 12) = (short)time.Second;
+		*(short *)((byte *)target + 14) = (short)time.Millisecond;
+	}
+}
