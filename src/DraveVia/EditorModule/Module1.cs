@@ -54,7 +54,7 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* h();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_amsg_exit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void a(int param0);
@@ -63,57 +63,56 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	public static extern void g();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("kernel32.dll", EntryPoint="Sleep", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void a(uint param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
-		CallingConvention=CallingConvention.Cdecl),
-	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void a(string param0, Exception param1);
+	public static void a(string param0, Exception param1) {
+		throw new ModuleLoadException(param0, param1);
+	}
 
-	[DllImport("", EntryPoint="", SetLastError=true,
-		CallingConvention=CallingConvention.Cdecl),
-	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void fr(string param0);
+	public static void fr(string param0) {
+		throw new ModuleLoadException(param0, null);
+	}
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="abort", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void f();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
-		CallingConvention=CallingConvention.Cdecl),
-	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void a(Exception param0, Exception param1);
+	public static void a(Exception param0, Exception param1) {
+		throw new ModuleLoadException(
+			"A second error occurred while the C++ module failed to load.\n",
+			param0);
+	}
 
-	[DllImport("", EntryPoint="", SetLastError=true,
-		CallingConvention=CallingConvention.Cdecl),
-	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void a(EventHandler param0);
+	public static void a(EventHandler param0) {
+		AppDomain.CurrentDomain.DomainUnload += param0;
+		AppDomain.CurrentDomain.ProcessExit += param0;
+	}
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_cexit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void e();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_encode_pointer", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* e(void* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_decode_pointer", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* d(void* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_encoded_null", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* d();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="atexit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bsv* param0);
@@ -241,43 +240,43 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	public static extern unsafe ulong a(bxp* param0, bwk param1);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="malloc", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* gb(uint param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="__CxxQueryExceptionSize", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int c();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="__CxxDetectRethrow", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int c(void* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="wcscpy_s", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(char* param0, uint param1, char* param2);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="__CxxUnregisterExceptionObject", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void a(void* param0, int param1);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="free", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void b(void* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="__CxxExceptionFilter", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(void* param0, void* param1, int param2,
 		void* param3);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="__CxxRegisterExceptionObject", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(void* param0, void* param1);
@@ -746,60 +745,60 @@ internal partial class Module1 {
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(byk* param0, bxb* param1);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("kernel32.dll", EntryPoint="GetUserDefaultUILanguage", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern ushort b();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("advapi32.dll", EntryPoint="RegCloseKey", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bxo* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_wcsdup", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* a(char* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("advapi32.dll", EntryPoint="RegOpenKeyExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bxo* param0, char* param1, uint param2,
 		uint param3, bxo** param4);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="_getpid", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int a();
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("advapi32.dll", EntryPoint="RegQueryValueExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bxo* param0, char* param1,
 		uint* param2, uint* param3, byte* param4,
 		uint* param5);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("user32.dll", EntryPoint="LoadBitmapW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe bw3* a(bsb* param0, char* param1);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("ole32.dll", EntryPoint="StringFromGUID2", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(br5* param0, char* param1, int param2);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("user32.dll", EntryPoint="IsWindow", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bsd* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="free", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void a(void* param0);
 
-	[DllImport("", EntryPoint="", SetLastError=true,
+	[DllImport("msvcrt.dll", EntryPoint="wcsncpy_s", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(char* param0, uint param1, char* param2,

@@ -1,0 +1,220 @@
+using CloudStoragePicker;
+using System;
+using System.Runtime.InteropServices;
+
+// The members of Module1 that the C++ runtime and the bridge's native half
+// hold in a mixed-mode image: the runtime's state and start-up steps, the
+// error report, the copy helper, the native lists' constructors and the
+// bridge's own start and end.
+internal partial class Module1 {
+	internal static uint dn = 0xffffffff;
+
+	internal static uint dh = 0xffffffff;
+
+	internal static bool ep;
+
+	internal static bool er;
+
+	internal static bool fa;
+
+	internal static bool eq;
+
+	internal static int dk;
+
+	internal static int es;
+
+	internal static unsafe delegate*<void>* fi;
+
+	internal static unsafe delegate*<void>* fj;
+
+	internal static uint fg;
+
+	static unsafe Module1() {
+		ResetEh();
+		ResetInitFlag();
+		ResetLoadFailed();
+		ResetSlotK();
+		ResetSlotF();
+		ResetSlotN();
+		ResetSlotA();
+
+		LoadContext context;
+
+		try {
+			LoadModule(CreateLoadContext(&context));
+		} finally {
+			FreeLoadContext(&context);
+		}
+	}
+
+	internal static bool am() {
+		return false;
+	}
+
+	internal static bool al() {
+		return false;
+	}
+
+	internal static unsafe void ai() {
+		KeepAliveStub(null);
+	}
+
+	internal static unsafe void d(LoadContext* context) {
+		loadFailed = AppDomain.CurrentDomain.IsDefaultAppDomain();
+
+		if (loadFailed) {
+			eq = true;
+		}
+
+		if (IsActiveState()) {
+			InitDefaultDomain(context);
+		}
+
+		refCount = 1;
+
+		RegisterUnloadEvents(context);
+	}
+
+	internal static unsafe void z() {
+		if (GetEqFlag()) {
+			ResetDomainState(null);
+		}
+	}
+
+	internal static void j() {
+		if (fg != 0) {
+			RunAppDomainExitList();
+		}
+	}
+
+	internal static void m() {
+		if (bufferSize != 0) {
+			RunProcessExitList();
+		}
+	}
+
+	/* Mono cannot compile a method that names these fields' type, so
+	   only these read them, and only once the list exists */
+	internal static unsafe void RunAppDomainExitList() {
+		RunExitList(fi, fj);
+
+		fi = null;
+		fj = null;
+		fg = 0;
+	}
+
+	internal static unsafe void RunProcessExitList() {
+		RunExitList(bufferPtr, bufferPtrCopy);
+
+		bufferPtr = null;
+		bufferPtrCopy = null;
+		bufferSize = 0;
+	}
+
+	internal static unsafe void RunExitList(delegate*<void>* begin,
+		delegate*<void>* end) {
+		delegate*<void>* first = (delegate*<void>*)d((void *)begin);
+		delegate*<void>* last = (delegate*<void>*)d((void *)end);
+
+		while (--last >= first) {
+			delegate*<void> callback = (delegate*<void>)d((void *)*last);
+
+			if (callback != null) {
+				callback();
+			}
+		}
+
+		Marshal.FreeHGlobal((IntPtr)first);
+	}
+
+	internal static unsafe void a(object value) {
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(value);
+
+		handleSlot = (void *)handlePtr;
+	}
+
+	internal static unsafe object x() {
+		if (handleSlot == null) {
+			return null;
+		}
+
+		return GCHandle.FromIntPtr(new IntPtr(handleSlot)).Target;
+	}
+
+	internal static unsafe void w() {
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(handleSlot));
+		handle.Free();
+
+		handleSlot = null;
+	}
+
+	internal static unsafe void a(byk* bridge, Exception error) {
+		a((char *)((byte *)bridge + 8), 2048, error.Message, uint.MaxValue);
+	}
+
+	internal static unsafe void a(char* buffer, uint size, string text,
+		uint count) {
+		if (buffer == null || size == 0) {
+			return;
+		}
+
+		if (text == null) {
+			text = "";
+		}
+
+		uint length = Math.Min((uint)text.Length, Math.Min(size - 1, count));
+
+		for (int index = 0; index < length; index++) {
+			buffer[index] = text[index];
+		}
+
+		buffer[length] = '\0';
+	}
+
+	internal static unsafe DownloadListNative* a(DownloadListNative* list,
+		Picker picker) {
+		AllocDownloadHandle((DownloadListHandle*)((byte *)list + 8),
+			new DownloadList(picker));
+
+		return list;
+	}
+
+	internal static unsafe UploadListNative* a(UploadListNative* list,
+		Picker picker) {
+		AllocUploadHandle((UploadListHandle*)((byte *)list + 8),
+			new UploadList(picker));
+
+		return list;
+	}
+
+	internal static unsafe SharedListNative* a(SharedListNative* list,
+		Picker picker) {
+		AllocSharedHandle((SharedListHandle*)((byte *)list + 4),
+			new SharedList(picker));
+
+		return list;
+	}
+
+	internal static unsafe byk* CreateBridge(int rootKey, char* keyPath) {
+		byk* bridge = (byk*)gb(4156);
+
+		*(char *)((byte *)bridge + 8) = '\0';
+		*(int *)((byte *)bridge + 4136) = rootKey;
+		*(char* *)((byte *)bridge + 4140) = keyPath;
+
+		SetCallbackTarget(
+			AllocCallbackHandle((GcHandleHolder*)((byte *)bridge + 4148)),
+			new PickerCallbackBridge());
+
+		AllocPickerHandle((PickerHandle*)((byte *)bridge + 4152), new Picker());
+
+		return bridge;
+	}
+
+	internal static unsafe void FreeBridge(byk* bridge) {
+		FreeCallbackHandle((GcHandleHolder*)((byte *)bridge + 4148));
+		FreePickerHandle((PickerHandle*)((byte *)bridge + 4152));
+
+		b((void *)bridge);
+	}
+}
