@@ -113,11 +113,14 @@ internal partial class Module1 {
 
 	internal static unsafe void RunExitList(delegate*<void>* begin,
 		delegate*<void>* end) {
-		delegate*<void>* first = (delegate*<void>*)d((void *)begin);
-		delegate*<void>* last = (delegate*<void>*)d((void *)end);
+		delegate*<void>* first =
+			(delegate*<void>*)_decode_pointer((void *)begin);
+		delegate*<void>* last =
+			(delegate*<void>*)_decode_pointer((void *)end);
 
 		while (--last >= first) {
-			delegate*<void> callback = (delegate*<void>)d((void *)*last);
+			delegate*<void> callback =
+				(delegate*<void>)_decode_pointer((void *)*last);
 
 			if (callback != null) {
 				callback();
@@ -196,7 +199,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe byk* CreateBridge(int rootKey, char* keyPath) {
-		byk* bridge = (byk*)gb(4156);
+		byk* bridge = (byk*)OperatorNew(4156);
 
 		*(char *)((byte *)bridge + 8) = '\0';
 		*(int *)((byte *)bridge + 4136) = rootKey;
@@ -215,6 +218,6 @@ internal partial class Module1 {
 		FreeCallbackHandle((GcHandleHolder*)((byte *)bridge + 4148));
 		FreePickerHandle((PickerHandle*)((byte *)bridge + 4152));
 
-		b((void *)bridge);
+		OperatorDelete((void *)bridge);
 	}
 }

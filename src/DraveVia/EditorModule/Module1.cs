@@ -57,7 +57,7 @@ internal partial class Module1 {
 	[DllImport("msvcrt.dll", EntryPoint="_amsg_exit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void a(int param0);
+	public static extern void _amsg_exit(int param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -66,28 +66,30 @@ internal partial class Module1 {
 	[DllImport("kernel32.dll", EntryPoint="Sleep", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void a(uint param0);
+	public static extern void Sleep(uint param0);
 
-	public static void a(string param0, Exception param1) {
+	public static void ThrowModuleLoadException(string param0,
+		Exception param1) {
 		throw new ModuleLoadException(param0, param1);
 	}
 
-	public static void fr(string param0) {
+	public static void ThrowModuleLoadException(string param0) {
 		throw new ModuleLoadException(param0, null);
 	}
 
 	[DllImport("msvcrt.dll", EntryPoint="abort", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void f();
+	public static extern void abort();
 
-	public static void a(Exception param0, Exception param1) {
+	public static void ThrowNestedModuleLoadException(Exception param0,
+		Exception param1) {
 		throw new ModuleLoadException(
 			"A second error occurred while the C++ module failed to load.\n",
 			param0);
 	}
 
-	public static void a(EventHandler param0) {
+	public static void RegisterModuleUninitializer(EventHandler param0) {
 		AppDomain.CurrentDomain.DomainUnload += param0;
 		AppDomain.CurrentDomain.ProcessExit += param0;
 	}
@@ -95,27 +97,27 @@ internal partial class Module1 {
 	[DllImport("msvcrt.dll", EntryPoint="_cexit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void e();
+	public static extern void _cexit();
 
 	[DllImport("msvcrt.dll", EntryPoint="_encode_pointer", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* e(void* param0);
+	public static extern unsafe void* _encode_pointer(void* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="_decode_pointer", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* d(void* param0);
+	public static extern unsafe void* _decode_pointer(void* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="_encoded_null", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* d();
+	public static extern unsafe void* _encoded_null();
 
 	[DllImport("msvcrt.dll", EntryPoint="atexit", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(bsv* param0);
+	public static extern unsafe int atexit(bsv* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -243,43 +245,46 @@ internal partial class Module1 {
 	[DllImport("msvcrt.dll", EntryPoint="malloc", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* gb(uint param0);
+	public static extern unsafe void* OperatorNew(uint param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="__CxxQueryExceptionSize", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern int c();
+	public static extern int __CxxQueryExceptionSize();
 
 	[DllImport("msvcrt.dll", EntryPoint="__CxxDetectRethrow", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int c(void* param0);
+	public static extern unsafe int __CxxDetectRethrow(void* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="wcscpy_s", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(char* param0, uint param1, char* param2);
+	public static extern unsafe int wcscpy_s(char* param0, uint param1,
+		char* param2);
 
 	[DllImport("msvcrt.dll", EntryPoint="__CxxUnregisterExceptionObject", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(void* param0, int param1);
+	public static extern unsafe void __CxxUnregisterExceptionObject(void* param0,
+		int param1);
 
 	[DllImport("msvcrt.dll", EntryPoint="free", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void b(void* param0);
+	public static extern unsafe void OperatorDelete(void* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="__CxxExceptionFilter", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(void* param0, void* param1, int param2,
-		void* param3);
+	public static extern unsafe int __CxxExceptionFilter(void* param0,
+		void* param1, int param2, void* param3);
 
 	[DllImport("msvcrt.dll", EntryPoint="__CxxRegisterExceptionObject", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(void* param0, void* param1);
+	public static extern unsafe int __CxxRegisterExceptionObject(void* param0,
+		void* param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -748,61 +753,62 @@ internal partial class Module1 {
 	[DllImport("kernel32.dll", EntryPoint="GetUserDefaultUILanguage", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern ushort b();
+	public static extern ushort GetUserDefaultUILanguage();
 
 	[DllImport("advapi32.dll", EntryPoint="RegCloseKey", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(bxo* param0);
+	public static extern unsafe int RegCloseKey(bxo* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="_wcsdup", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* a(char* param0);
+	public static extern unsafe char* _wcsdup(char* param0);
 
 	[DllImport("advapi32.dll", EntryPoint="RegOpenKeyExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(bxo* param0, char* param1, uint param2,
-		uint param3, bxo** param4);
+	public static extern unsafe int RegOpenKeyExW(bxo* param0, char* param1,
+		uint param2, uint param3, bxo** param4);
 
 	[DllImport("msvcrt.dll", EntryPoint="_getpid", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern int a();
+	public static extern int _getpid();
 
 	[DllImport("advapi32.dll", EntryPoint="RegQueryValueExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(bxo* param0, char* param1,
+	public static extern unsafe int RegQueryValueExW(bxo* param0, char* param1,
 		uint* param2, uint* param3, byte* param4,
 		uint* param5);
 
 	[DllImport("user32.dll", EntryPoint="LoadBitmapW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bw3* a(bsb* param0, char* param1);
+	public static extern unsafe bw3* LoadBitmapW(bsb* param0, char* param1);
 
 	[DllImport("ole32.dll", EntryPoint="StringFromGUID2", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(br5* param0, char* param1, int param2);
+	public static extern unsafe int StringFromGUID2(br5* param0, char* param1,
+		int param2);
 
 	[DllImport("user32.dll", EntryPoint="IsWindow", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(bsd* param0);
+	public static extern unsafe int IsWindow(bsd* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="free", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(void* param0);
+	public static extern unsafe void free(void* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="wcsncpy_s", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(char* param0, uint param1, char* param2,
-		uint param3);
+	public static extern unsafe int wcsncpy_s(char* param0, uint param1,
+		char* param2, uint param3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -901,7 +907,7 @@ internal partial class Module1 {
 			"The C++ module failed to load during registration for the " +
 			"unload events.\n");
 
-		a(new EventHandler(OnUnloadEvent));
+		RegisterModuleUninitializer(new EventHandler(OnUnloadEvent));
 	}
 
 	internal static void ReleaseManaged() {
@@ -914,7 +920,7 @@ internal partial class Module1 {
 		ep = false;
 
 		if (fa) {
-			e();
+			_cexit();
 
 			dk = 0;
 			fa = false;
@@ -954,9 +960,9 @@ internal partial class Module1 {
 				z();
 			}
 		} catch (Exception inner) {
-			a(error, inner);
+			ThrowNestedModuleLoadException(error, inner);
 		} catch {
-			a(error, null);
+			ThrowNestedModuleLoadException(error, null);
 		}
 	}
 
@@ -986,13 +992,15 @@ internal partial class Module1 {
 				HandleUnloadError(context, error);
 			}
 
-			a(GetMessageText((MessageHandle*)context), error);
+			ThrowModuleLoadException(GetMessageText((MessageHandle*)context),
+				error);
 		} catch {
 			if (counted) {
 				HandleUnloadError(context, null);
 			}
 
-			a(GetMessageText((MessageHandle*)context), null);
+			ThrowModuleLoadException(GetMessageText((MessageHandle*)context),
+				null);
 		}
 	}
 
@@ -1152,7 +1160,7 @@ internal partial class Module1 {
 		if (EnterScopeChecked() == expected) {
 			IntPtr memory = Marshal.AllocHGlobal(128);
 
-			fi = (delegate*<void>*)e((void *)memory);
+			fi = (delegate*<void>*)_encode_pointer((void *)memory);
 			fj = fi;
 
 			fg = 32;
@@ -1170,7 +1178,7 @@ internal partial class Module1 {
 		if (EnterScopeChecked() == expected) {
 			IntPtr memory = Marshal.AllocHGlobal(128);
 
-			bufferPtr = (delegate*<void>*)e((void *)memory);
+			bufferPtr = (delegate*<void>*)_encode_pointer((void *)memory);
 			bufferPtrCopy = bufferPtr;
 
 			bufferSize = 32;
@@ -1324,7 +1332,7 @@ internal partial class Module1 {
 		DownloadListNative* result;
 
 		try {
-			DownloadListNative* memory = (DownloadListNative*)gb(12);
+			DownloadListNative* memory = (DownloadListNative*)OperatorNew(12);
 
 			try {
 				if (memory != null) {
@@ -1336,7 +1344,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				b((void *)memory);
+				OperatorDelete((void *)memory);
 
 				throw;
 			}
@@ -1357,7 +1365,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 
 		if ((flags & 1) != 0) {
-			b((void *)list);
+			OperatorDelete((void *)list);
 		}
 
 		return (void *)list;
@@ -1376,7 +1384,7 @@ internal partial class Module1 {
 		UploadListNative* result;
 
 		try {
-			UploadListNative* memory = (UploadListNative*)gb(12);
+			UploadListNative* memory = (UploadListNative*)OperatorNew(12);
 
 			try {
 				if (memory != null) {
@@ -1388,7 +1396,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				b((void *)memory);
+				OperatorDelete((void *)memory);
 
 				throw;
 			}
@@ -1409,7 +1417,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 
 		if ((flags & 1) != 0) {
-			b((void *)list);
+			OperatorDelete((void *)list);
 		}
 
 		return (void *)list;
@@ -1428,7 +1436,7 @@ internal partial class Module1 {
 		SharedListNative* result;
 
 		try {
-			SharedListNative* memory = (SharedListNative*)gb(8);
+			SharedListNative* memory = (SharedListNative*)OperatorNew(8);
 
 			try {
 				if (memory != null) {
@@ -1440,7 +1448,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				b((void *)memory);
+				OperatorDelete((void *)memory);
 
 				throw;
 			}
@@ -1461,7 +1469,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 4) = 0;
 
 		if ((flags & 1) != 0) {
-			b((void *)list);
+			OperatorDelete((void *)list);
 		}
 
 		return (void *)list;
@@ -1602,7 +1610,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe IntPtr GetHandleOrNull(byk* bridge, bsd* window) {
-		if (window != null && a(window) == 0) {
+		if (window != null && IsWindow(window) == 0) {
 			return IntPtr.Zero;
 		}
 
