@@ -6,14 +6,14 @@ using Xunit;
 public class ModuleStartTests {
     [Fact]
     public void ModuleCountsOnceInUseAndUnloadsOnce() {
-        Assert.Equal(1, Module1.es);
-        Assert.Equal(1, Module1.refCount);
+        Assert.Equal(1, Module1.domainCount);
+        Assert.Equal(1, Module1.initialized);
 
         Module1.OnUnloadEvent(null, EventArgs.Empty);
-        Assert.Equal(0, Module1.es);
+        Assert.Equal(0, Module1.domainCount);
 
         Module1.OnUnloadEvent(null, EventArgs.Empty);
-        Assert.Equal(0, Module1.es);
+        Assert.Equal(0, Module1.domainCount);
     }
 
     [Fact]
@@ -23,7 +23,7 @@ public class ModuleStartTests {
         Assert.True(lockObject.IsAlive);
 
         Module1.ExitLoadScope();
-        Assert.Null(Module1.x());
+        Assert.Null(Module1.GetLockObject());
         GC.Collect();
         Assert.False(lockObject.IsAlive);
     }
@@ -31,11 +31,12 @@ public class ModuleStartTests {
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static WeakReference EnterTwiceAndExitOnce() {
         Module1.EnterLoadScope();
-        WeakReference lockObject = new WeakReference(Assert.IsType<object>(Module1.x()));
+        WeakReference lockObject =
+            new WeakReference(Assert.IsType<object>(Module1.GetLockObject()));
 
         Module1.EnterLoadScope();
         Module1.ExitLoadScope();
-        Assert.Same(lockObject.Target, Module1.x());
+        Assert.Same(lockObject.Target, Module1.GetLockObject());
 
         return lockObject;
     }

@@ -7,32 +7,32 @@ using System.Runtime.InteropServices;
 // error report, the copy helper, the native lists' constructors and the
 // bridge's own start and end.
 internal partial class Module1 {
-	internal static uint dn = 0xffffffff;
+	internal static uint nativeDllMainReason = uint.MaxValue;
 
-	internal static uint dh = 0xffffffff;
+	internal static uint nativeVcclritReason = uint.MaxValue;
 
-	internal static bool ep;
+	internal static bool initializedPerProcess;
 
-	internal static bool er;
+	internal static bool initializedNativeFromCctor;
 
-	internal static bool fa;
+	internal static bool initializedNative;
 
-	internal static bool eq;
+	internal static bool entered;
 
-	internal static int dk;
+	internal static int nativeStartupState;
 
-	internal static int es;
+	internal static int domainCount;
 
-	internal static unsafe delegate*<void>* fi;
+	internal static unsafe delegate*<void>* auxBufferPtr;
 
-	internal static unsafe delegate*<void>* fj;
+	internal static unsafe delegate*<void>* auxBufferPtrCopy;
 
-	internal static uint fg;
+	internal static uint auxBufferSize;
 
 	static unsafe Module1() {
-		ResetEh();
-		ResetInitFlag();
-		ResetLoadFailed();
+		ResetInitialized();
+		ResetUninitialized();
+		ResetIsDefaultDomain();
 		ResetSlotK();
 		ResetSlotF();
 		ResetSlotN();
@@ -47,47 +47,47 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static bool am() {
+	internal static bool HasPerProcess() {
 		return false;
 	}
 
-	internal static bool al() {
+	internal static bool HasNative() {
 		return false;
 	}
 
-	internal static unsafe void ai() {
+	internal static unsafe void InitializeInDefaultDomain() {
 		KeepAliveStub(null);
 	}
 
-	internal static unsafe void d(LoadContext* context) {
-		loadFailed = AppDomain.CurrentDomain.IsDefaultAppDomain();
+	internal static unsafe void InitializeModule(LoadContext* context) {
+		isDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
 
-		if (loadFailed) {
-			eq = true;
+		if (isDefaultDomain) {
+			entered = true;
 		}
 
-		if (IsActiveState()) {
+		if (NeedsDefaultDomainInit()) {
 			InitDefaultDomain(context);
 		}
 
-		refCount = 1;
+		initialized = 1;
 
 		RegisterUnloadEvents(context);
 	}
 
-	internal static unsafe void z() {
-		if (GetEqFlag()) {
+	internal static unsafe void UninitializeDefaultDomain() {
+		if (IsEntered()) {
 			ResetDomainState(null);
 		}
 	}
 
-	internal static void j() {
-		if (fg != 0) {
+	internal static void AppDomainExitCallback() {
+		if (auxBufferSize != 0) {
 			RunAppDomainExitList();
 		}
 	}
 
-	internal static void m() {
+	internal static void ProcessExitCallback() {
 		if (bufferSize != 0) {
 			RunProcessExitList();
 		}
@@ -96,11 +96,11 @@ internal partial class Module1 {
 	/* Mono cannot compile a method that names these fields' type, so
 	   only these read them, and only once the list exists */
 	internal static unsafe void RunAppDomainExitList() {
-		RunExitList(fi, fj);
+		RunExitList(auxBufferPtr, auxBufferPtrCopy);
 
-		fi = null;
-		fj = null;
-		fg = 0;
+		auxBufferPtr = null;
+		auxBufferPtrCopy = null;
+		auxBufferSize = 0;
 	}
 
 	internal static unsafe void RunProcessExitList() {
@@ -130,13 +130,13 @@ internal partial class Module1 {
 		Marshal.FreeHGlobal((IntPtr)first);
 	}
 
-	internal static unsafe void a(object value) {
+	internal static unsafe void SetLockObject(object value) {
 		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(value);
 
 		handleSlot = (void *)handlePtr;
 	}
 
-	internal static unsafe object x() {
+	internal static unsafe object GetLockObject() {
 		if (handleSlot == null) {
 			return null;
 		}
@@ -144,7 +144,7 @@ internal partial class Module1 {
 		return GCHandle.FromIntPtr(new IntPtr(handleSlot)).Target;
 	}
 
-	internal static unsafe void w() {
+	internal static unsafe void FreeLockObject() {
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(handleSlot));
 		handle.Free();
 

@@ -15,19 +15,19 @@ using System.Threading;
 
 internal partial class Module1 {
 	[FixedAddressValueType]
-	internal static int initFlag;
+	internal static int uninitialized;
 
 	[FixedAddressValueType]
 	internal static bsj.a slotA;
 
 	[FixedAddressValueType]
-	internal static bool loadFailed;
+	internal static bool isDefaultDomain;
 
 	[FixedAddressValueType]
 	internal static bsj.a slotF;
 
 	[FixedAddressValueType]
-	internal static int refCount;
+	internal static int initialized;
 
 	[FixedAddressValueType]
 	internal static bsj.a slotK;
@@ -830,51 +830,54 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int a(bzk* param0, char* param1, uint param2);
 
-	internal static bool IsNotMaxValue() {
-		return dn != 0xffffffff;
+	internal static bool IsInDllMain() {
+		return nativeDllMainReason != uint.MaxValue;
 	}
 
-	internal static bool IsOne() {
-		return dn == 1;
+	internal static bool IsInProcessAttach() {
+		return nativeDllMainReason == 1;
 	}
 
-	internal static bool IsZero() {
-		return dn == 0;
+	internal static bool IsInProcessDetach() {
+		return nativeDllMainReason == 0;
 	}
 
-	internal static bool IsHighNotMaxValue() {
-		return dh != 0xffffffff;
+	internal static bool IsInVcclrit() {
+		return nativeVcclritReason != uint.MaxValue;
 	}
 
-	internal static bool HasNoPendingState() {
-		return dn == 0xffffffff || dh != 0xffffffff || (dn != 1 && dn != 0);
+	internal static bool IsSafeForManagedCode() {
+		return nativeDllMainReason == uint.MaxValue ||
+			nativeVcclritReason != uint.MaxValue ||
+			(nativeDllMainReason != 1 && nativeDllMainReason != 0);
 	}
 
 	internal static unsafe int KeepAliveStub(void* cookie) {
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 
 		return 0;
 	}
 
-	internal static bool IsActiveState() {
-		return am() && !ep ||
-			al() && !er && dk == 0;
+	internal static bool NeedsDefaultDomainInit() {
+		return HasPerProcess() && !initializedPerProcess ||
+			HasNative() && !initializedNativeFromCctor &&
+			nativeStartupState == 0;
 	}
 
-	internal static bool GetEqFlag() {
-		return eq;
+	internal static bool IsEntered() {
+		return entered;
 	}
 
-	internal static void ResetEh() {
-		refCount = 0;
+	internal static void ResetInitialized() {
+		initialized = 0;
 	}
 
-	internal static void ResetInitFlag() {
-		initFlag = 0;
+	internal static void ResetUninitialized() {
+		uninitialized = 0;
 	}
 
-	internal static void ResetLoadFailed() {
-		loadFailed = false;
+	internal static void ResetIsDefaultDomain() {
+		isDefaultDomain = false;
 	}
 
 	internal static void ResetSlotK() {
@@ -898,7 +901,7 @@ internal partial class Module1 {
 			"The C++ module failed to load while attempting to initialize " +
 			"the default appdomain.\n");
 
-		ai();
+		InitializeInDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
@@ -911,22 +914,22 @@ internal partial class Module1 {
 	}
 
 	internal static void ReleaseManaged() {
-		j();
+		AppDomainExitCallback();
 	}
 
 	internal static unsafe int ResetDomainState(void* cookie) {
-		m();
+		ProcessExitCallback();
 
-		ep = false;
+		initializedPerProcess = false;
 
-		if (fa) {
+		if (initializedNative) {
 			_cexit();
 
-			dk = 0;
-			fa = false;
+			nativeStartupState = 0;
+			initializedNative = false;
 		}
 
-		er = false;
+		initializedNativeFromCctor = false;
 
 		return 0;
 	}
@@ -934,14 +937,14 @@ internal partial class Module1 {
 	[PrePrepareMethod,
 	 ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal static void OnUnloadEvent(object sender, EventArgs args) {
-		if (refCount != 0) {
-			if (Interlocked.Exchange(ref initFlag, 1) == 0) {
-				bool lastUser = Interlocked.Decrement(ref es) == 0;
+		if (initialized != 0) {
+			if (Interlocked.Exchange(ref uninitialized, 1) == 0) {
+				bool lastUser = Interlocked.Decrement(ref domainCount) == 0;
 
-				j();
+				AppDomainExitCallback();
 
 				if (lastUser) {
-					z();
+					UninitializeDefaultDomain();
 				}
 			}
 		}
@@ -952,12 +955,12 @@ internal partial class Module1 {
 	internal static unsafe void HandleUnloadError(LoadContext* context,
 		Exception error) {
 		try {
-			bool lastUser = Interlocked.Decrement(ref es) == 0;
+			bool lastUser = Interlocked.Decrement(ref domainCount) == 0;
 
 			ReleaseManaged();
 
 			if (lastUser) {
-				z();
+				UninitializeDefaultDomain();
 			}
 		} catch (Exception inner) {
 			ThrowNestedModuleLoadException(error, inner);
@@ -981,12 +984,12 @@ internal partial class Module1 {
 
 			try {
 			} finally {
-				Interlocked.Increment(ref es);
+				Interlocked.Increment(ref domainCount);
 
 				counted = true;
 			}
 
-			d(context);
+			InitializeModule(context);
 		} catch (Exception error) {
 			if (counted) {
 				HandleUnloadError(context, error);
@@ -1067,12 +1070,12 @@ internal partial class Module1 {
 	internal static unsafe void SetSlotValue(object value) {
 		handleSlot = null;
 
-		a(value);
+		SetLockObject(value);
 	}
 
 	[DebuggerStepThrough]
 	internal static bool HasHandleTarget() {
-		return x() != null;
+		return GetLockObject() != null;
 	}
 
 	[DebuggerStepThrough]
@@ -1082,7 +1085,7 @@ internal partial class Module1 {
 
 			handleSlot = null;
 
-			a(lockObject);
+			SetLockObject(lockObject);
 
 			lockDepth = 0;
 		}
@@ -1095,18 +1098,18 @@ internal partial class Module1 {
 		lockDepth--;
 
 		if (lockDepth == 0) {
-			w();
+			FreeLockObject();
 		}
 	}
 
 	[DebuggerStepThrough]
 	internal static void EnterLock() {
-		Monitor.Enter(x());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	internal static void ExitLock() {
-		Monitor.Exit(x());
+		Monitor.Exit(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
@@ -1114,7 +1117,7 @@ internal partial class Module1 {
 		bool entered = false;
 
 		if (HasHandleTarget()) {
-			Monitor.Enter(x());
+			Monitor.Enter(GetLockObject());
 
 			entered = true;
 		}
@@ -1127,7 +1130,7 @@ internal partial class Module1 {
 		bool exited = false;
 
 		if (HasHandleTarget()) {
-			Monitor.Exit(x());
+			Monitor.Exit(GetLockObject());
 
 			exited = true;
 		}
@@ -1147,7 +1150,7 @@ internal partial class Module1 {
 		--lockDepth;
 
 		if (lockDepth == 0) {
-			w();
+			FreeLockObject();
 		}
 	}
 
@@ -1160,10 +1163,11 @@ internal partial class Module1 {
 		if (EnterScopeChecked() == expected) {
 			IntPtr memory = Marshal.AllocHGlobal(128);
 
-			fi = (delegate*<void>*)_encode_pointer((void *)memory);
-			fj = fi;
+			auxBufferPtr =
+				(delegate*<void>*)_encode_pointer((void *)memory);
+			auxBufferPtrCopy = auxBufferPtr;
 
-			fg = 32;
+			auxBufferSize = 32;
 
 			result = 1;
 		}
