@@ -18,7 +18,7 @@ public unsafe class BridgeTests : IDisposable {
     private bool GetUserInfo(out string user, out string detail) {
         char* userBuffer = stackalloc char[64];
         char* detailBuffer = stackalloc char[64];
-        bool result = Module1.GetUserInfo2(bridge, userBuffer, 64, detailBuffer, 64);
+        bool result = Module1.GetUserInfo(bridge, userBuffer, 64, detailBuffer, 64);
         user = new string(userBuffer);
         detail = new string(detailBuffer);
         return result;

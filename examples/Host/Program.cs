@@ -81,11 +81,11 @@ unsafe internal static class Program {
         char* user = stackalloc char[64];
         char* detail = stackalloc char[64];
 
-        if (Module1.GetUserInfo2(bridge, user, 64, detail, 64)) {
-            Console.WriteLine("GetUserInfo2: True, user {0}, detail {1}",
+        if (Module1.GetUserInfo(bridge, user, 64, detail, 64)) {
+            Console.WriteLine("GetUserInfo: True, user {0}, detail {1}",
                 new string(user), new string(detail));
         } else {
-            Console.WriteLine("GetUserInfo2: False, error text: " +
+            Console.WriteLine("GetUserInfo: False, error text: " +
                 new string((char*)((byte*)bridge + 8)));
         }
     }

@@ -151,12 +151,13 @@ internal partial class Module1 {
 		handleSlot = null;
 	}
 
-	internal static unsafe void a(byk* bridge, Exception error) {
-		a((char *)((byte *)bridge + 8), 2048, error.Message, uint.MaxValue);
+	internal static unsafe void ReportError(byk* bridge, Exception error) {
+		CopyString((char *)((byte *)bridge + 8), 2048, error.Message,
+			uint.MaxValue);
 	}
 
-	internal static unsafe void a(char* buffer, uint size, string text,
-		uint count) {
+	internal static unsafe void CopyString(char* buffer, uint size,
+		string text, uint count) {
 		if (buffer == null || size == 0) {
 			return;
 		}
@@ -174,24 +175,24 @@ internal partial class Module1 {
 		buffer[length] = '\0';
 	}
 
-	internal static unsafe DownloadListNative* a(DownloadListNative* list,
-		Picker picker) {
+	internal static unsafe DownloadListNative* ConstructDownloadList(
+		DownloadListNative* list, Picker picker) {
 		AllocDownloadHandle((DownloadListHandle*)((byte *)list + 8),
 			new DownloadList(picker));
 
 		return list;
 	}
 
-	internal static unsafe UploadListNative* a(UploadListNative* list,
-		Picker picker) {
+	internal static unsafe UploadListNative* ConstructUploadList(
+		UploadListNative* list, Picker picker) {
 		AllocUploadHandle((UploadListHandle*)((byte *)list + 8),
 			new UploadList(picker));
 
 		return list;
 	}
 
-	internal static unsafe SharedListNative* a(SharedListNative* list,
-		Picker picker) {
+	internal static unsafe SharedListNative* ConstructSharedList(
+		SharedListNative* list, Picker picker) {
 		AllocSharedHandle((SharedListHandle*)((byte *)list + 4),
 			new SharedList(picker));
 

@@ -1276,11 +1276,11 @@ internal partial class Module1 {
 				return 0;
 			}
 
-			a(buffer, (uint)(*length), description, uint.MaxValue);
+			CopyString(buffer, (uint)(*length), description, uint.MaxValue);
 
 			return description.Length;
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return -1;
 		}
@@ -1300,11 +1300,11 @@ internal partial class Module1 {
 				return 0;
 			}
 
-			a(buffer, (uint)(*length), description, uint.MaxValue);
+			CopyString(buffer, (uint)(*length), description, uint.MaxValue);
 
 			return description.Length;
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return -1;
 		}
@@ -1340,7 +1340,7 @@ internal partial class Module1 {
 
 			try {
 				if (memory != null) {
-					result = a(memory,
+					result = ConstructDownloadList(memory,
 						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
 				} else {
 					result = null;
@@ -1353,7 +1353,7 @@ internal partial class Module1 {
 				throw;
 			}
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return null;
 		}
@@ -1392,7 +1392,7 @@ internal partial class Module1 {
 
 			try {
 				if (memory != null) {
-					result = a(memory,
+					result = ConstructUploadList(memory,
 						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
 				} else {
 					result = null;
@@ -1405,7 +1405,7 @@ internal partial class Module1 {
 				throw;
 			}
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return null;
 		}
@@ -1444,7 +1444,7 @@ internal partial class Module1 {
 
 			try {
 				if (memory != null) {
-					result = a(memory,
+					result = ConstructSharedList(memory,
 						GetPicker((PickerHandle*)((byte *)bridge + 4152)));
 				} else {
 					result = null;
@@ -1457,7 +1457,7 @@ internal partial class Module1 {
 				throw;
 			}
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return null;
 		}
@@ -1488,7 +1488,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 4) = 0;
 	}
 
-	internal static unsafe bool GetUserInfo2(byk* bridge, char* userBuffer,
+	internal static unsafe bool GetUserInfo(byk* bridge, char* userBuffer,
 		uint userLength, char* detailBuffer, uint detailLength) {
 		string user = null;
 
@@ -1498,12 +1498,12 @@ internal partial class Module1 {
 			GetPicker((PickerHandle*)((byte *)bridge + 4152))
 				.GetUserInfo(out user, out detail);
 
-			a(userBuffer, userLength, user, uint.MaxValue);
-			a(detailBuffer, detailLength, detail, uint.MaxValue);
+			CopyString(userBuffer, userLength, user, uint.MaxValue);
+			CopyString(detailBuffer, detailLength, detail, uint.MaxValue);
 
 			return true;
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return false;
 		}
@@ -1525,7 +1525,7 @@ internal partial class Module1 {
 
 			return true;
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return false;
 		}
@@ -1538,7 +1538,7 @@ internal partial class Module1 {
 
 			return true;
 		} catch (Exception error) {
-			a(bridge, error);
+			ReportError(bridge, error);
 
 			return false;
 		}
