@@ -3,11 +3,11 @@ using System.Runtime.InteropServices;
 // The native blocks and handles that Module1 reaches through pointers, at the
 // sizes its literal offsets give.
 [StructLayout(LayoutKind.Sequential, Size=4156)]
-internal struct byk {
+internal struct Bridge {
 }
 
 [StructLayout(LayoutKind.Sequential, Size=16)]
-internal struct by6 {
+internal struct SYSTEMTIME {
 }
 
 [StructLayout(LayoutKind.Sequential, Size=12)]
@@ -70,15 +70,15 @@ internal enum bwq {
 internal enum bsx {
 }
 
-internal enum bwv {
+internal enum HostKind {
 }
 
-internal class bsj {
-    internal enum a {
+internal class Progress {
+    internal enum State {
     }
 }
 
-internal class bsu {
+internal class ThisModule {
 }
 
 internal struct bsv {
@@ -87,13 +87,10 @@ internal struct bsv {
 internal struct bxd {
 }
 
-internal struct bsd {
+internal struct HWND__ {
 }
 
 internal struct bxp {
-}
-
-internal struct br5 {
 }
 
 internal struct bxa {
@@ -111,13 +108,13 @@ internal struct bwu {
 internal struct bw2 {
 }
 
-internal struct bw3 {
+internal struct HBITMAP__ {
 }
 
-internal struct bsb {
+internal struct HINSTANCE__ {
 }
 
-internal struct bw5 {
+internal struct DownloadRequest {
 }
 
 internal struct bxe {
@@ -135,7 +132,7 @@ internal struct bxh {
 internal struct bxi {
 }
 
-internal struct bxo {
+internal struct HKEY__ {
 }
 
 internal struct bza {

@@ -5,7 +5,7 @@ using Xunit;
 
 // The bridge's jobs, each through a bridge as CreateBridge joins it.
 public unsafe class BridgeTests : IDisposable {
-    private readonly byk* bridge = Module1.CreateBridge(unchecked((int)0x80000001), null);
+    private readonly Bridge* bridge = Module1.CreateBridge(unchecked((int)0x80000001), null);
 
     public void Dispose() {
         Module1.FreeBridge(bridge);
@@ -28,7 +28,7 @@ public unsafe class BridgeTests : IDisposable {
     [InlineData(true)]
     [InlineData(false)]
     public void DescriptionGivesItsSizeThenItsTextCutToTheBuffer(bool isShort) {
-        delegate*<byk*, bwk, char*, int*, int> describe = isShort
+        delegate*<Bridge*, bwk, char*, int*, int> describe = isShort
             ? &Module1.GetShortDescription : &Module1.GetLongDescription;
         string text = isShort ? new Picker().ShortDesc : new Picker().LongDesc;
 
@@ -61,7 +61,7 @@ public unsafe class BridgeTests : IDisposable {
     [InlineData(2, "<MAIL_HOST_APP_ID>")]
     [InlineData(1, "<HOST_APP_ID>")]
     public void HostKindChoosesTheAppId(int hostKind, string appId) {
-        Module1.SetHostAppId(bridge, (bwv)hostKind);
+        Module1.SetHostAppId(bridge, (HostKind)hostKind);
 
         Assert.True(GetUserInfo(out string user, out string detail));
         Assert.Equal(appId, detail);
@@ -69,7 +69,7 @@ public unsafe class BridgeTests : IDisposable {
 
     [Fact]
     public void UserInfoEndsWithLogoutOfTheSignedInAccountOnly() {
-        Module1.SetHostAppId(bridge, (bwv)2);
+        Module1.SetHostAppId(bridge, (HostKind)2);
         Assert.True(GetUserInfo(out string user, out string detail));
         Assert.Equal(Environment.UserName, user);
         Assert.Equal("<MAIL_HOST_APP_ID>", detail);
@@ -119,7 +119,7 @@ public unsafe class BridgeTests : IDisposable {
 
     [Fact]
     public void DownloadRequestNeedsTheCallbackBridge() {
-        bw5 request;
+        DownloadRequest request;
         Assert.True(Module1.RunDownloadRequest(bridge, &request));
 
         Module1.SetCallbackTarget((GcHandleHolder*)((byte*)bridge + 4148), null);
@@ -135,7 +135,8 @@ public unsafe class BridgeTests : IDisposable {
     public void SystemTimeHoldsTheEightFields() {
         short* time = stackalloc short[8];
 
-        Module1.WriteSystemTime((by6*)time, new DateTime(2024, 2, 29, 13, 5, 7, 250));
+        Module1.WriteSystemTime((SYSTEMTIME*)time,
+            new DateTime(2024, 2, 29, 13, 5, 7, 250));
 
         Assert.Equal(new short[] { 2024, 2, 4, 29, 13, 5, 7, 250 },
             new[] { time[0], time[1], time[2], time[3], time[4], time[5], time[6], time[7] });

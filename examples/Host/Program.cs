@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 unsafe internal static class Program {
     private static void Main(string[] args) {
         char* keyPath = (char*)Marshal.StringToHGlobalUni(@"Software\DraveVia\Host");
-        byk* bridge = Module1.CreateBridge(unchecked((int)0x80000001), keyPath);
+        Bridge* bridge = Module1.CreateBridge(unchecked((int)0x80000001), keyPath);
 
         PrintDescription("short", bridge, &Module1.GetShortDescription);
         PrintDescription("long", bridge, &Module1.GetLongDescription);
@@ -18,7 +18,7 @@ unsafe internal static class Program {
         Module1.GetShortDescription(bridge, default(bwk), cut, &cutLength);
         Console.WriteLine("short description in 6 chars: " + new string(cut));
 
-        Module1.SetHostAppId(bridge, (bwv)int.Parse(args[0]));
+        Module1.SetHostAppId(bridge, (HostKind)int.Parse(args[0]));
         Console.WriteLine("SetHostAppId: host kind " + args[0]);
         PrintUserInfo(bridge);
 
@@ -35,12 +35,12 @@ unsafe internal static class Program {
             Module1.GetSharedHandleTarget((SharedListHandle*)((byte*)shared + 4)));
         Module1.FreeSharedList(shared, 1);
 
-        bw5 request;
+        DownloadRequest request;
         Console.WriteLine("RunDownloadRequest: " + Module1.RunDownloadRequest(bridge, &request));
         Console.WriteLine("GetHandleOrNull(no window): " + Module1.GetHandleOrNull(bridge, null));
 
         short* time = stackalloc short[8];
-        Module1.WriteSystemTime((by6*)time,
+        Module1.WriteSystemTime((SYSTEMTIME*)time,
             DateTime.Parse(args[2], CultureInfo.InvariantCulture));
         Console.WriteLine("WriteSystemTime: year {0}, month {1}, day of week {2}, day {3}, " +
             "hour {4}, minute {5}, second {6}, milliseconds {7}",
@@ -66,8 +66,8 @@ unsafe internal static class Program {
         Console.WriteLine("FreeBridge: done");
     }
 
-    private static void PrintDescription(string name, byk* bridge,
-        delegate*<byk*, bwk, char*, int*, int> describe) {
+    private static void PrintDescription(string name, Bridge* bridge,
+        delegate*<Bridge*, bwk, char*, int*, int> describe) {
         int length = 0;
         describe(bridge, default(bwk), null, &length);
 
@@ -77,7 +77,7 @@ unsafe internal static class Program {
             name, length, result, new string(buffer));
     }
 
-    private static void PrintUserInfo(byk* bridge) {
+    private static void PrintUserInfo(Bridge* bridge) {
         char* user = stackalloc char[64];
         char* detail = stackalloc char[64];
 

@@ -151,7 +151,7 @@ internal partial class Module1 {
 		handleSlot = null;
 	}
 
-	internal static unsafe void ReportError(byk* bridge, Exception error) {
+	internal static unsafe void ReportError(Bridge* bridge, Exception error) {
 		CopyString((char *)((byte *)bridge + 8), 2048, error.Message,
 			uint.MaxValue);
 	}
@@ -199,8 +199,8 @@ internal partial class Module1 {
 		return list;
 	}
 
-	internal static unsafe byk* CreateBridge(int rootKey, char* keyPath) {
-		byk* bridge = (byk*)OperatorNew(4156);
+	internal static unsafe Bridge* CreateBridge(int rootKey, char* keyPath) {
+		Bridge* bridge = (Bridge*)OperatorNew(4156);
 
 		*(char *)((byte *)bridge + 8) = '\0';
 		*(int *)((byte *)bridge + 4136) = rootKey;
@@ -215,7 +215,7 @@ internal partial class Module1 {
 		return bridge;
 	}
 
-	internal static unsafe void FreeBridge(byk* bridge) {
+	internal static unsafe void FreeBridge(Bridge* bridge) {
 		FreeCallbackHandle((GcHandleHolder*)((byte *)bridge + 4148));
 		FreePickerHandle((PickerHandle*)((byte *)bridge + 4152));
 

@@ -18,22 +18,22 @@ internal partial class Module1 {
 	internal static int uninitialized;
 
 	[FixedAddressValueType]
-	internal static bsj.a slotA;
+	internal static Progress.State slotA;
 
 	[FixedAddressValueType]
 	internal static bool isDefaultDomain;
 
 	[FixedAddressValueType]
-	internal static bsj.a slotF;
+	internal static Progress.State slotF;
 
 	[FixedAddressValueType]
 	internal static int initialized;
 
 	[FixedAddressValueType]
-	internal static bsj.a slotK;
+	internal static Progress.State slotK;
 
 	[FixedAddressValueType]
-	internal static bsj.a slotN;
+	internal static Progress.State slotN;
 
 	[FixedAddressValueType]
 	internal static uint bufferSize;
@@ -122,7 +122,7 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bsd* param1, bwk param2, bwm param3);
+	public static extern unsafe bool a(bxd* param0, HWND__* param1, bwk param2, bwm param3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -135,7 +135,7 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bsd* param1);
+	public static extern unsafe bool a(bxd* param0, HWND__* param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -161,13 +161,13 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bsd* param1, bwk param2,
+	public static extern unsafe bool a(bxd* param0, HWND__* param1, bwk param2,
 		bwm param3, void* param4);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bsd* param1, void* param2);
+	public static extern unsafe bool a(bxd* param0, HWND__* param1, void* param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -288,13 +288,13 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int a(br5* param0, br5* param1);
+	public static extern unsafe int a(Guid* param0, Guid* param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxa* param0, bxb* param1,
-		bsd* param2, char* param3, char* param4, char* param5,
+		HWND__* param2, char* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
 		[MarshalAs(UnmanagedType.U1)] bool param8,
@@ -302,16 +302,16 @@ internal partial class Module1 {
 		[MarshalAs(UnmanagedType.U1)] bool param10,
 		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
 		int* param13, bwu* param14, char* param15, char* param16,
-		uint param17, br5* param18, ulong param19);
+		uint param17, Guid* param18, ulong param19);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxa* param0, bxc* param1,
-		bsd* param2, char* param3, char* param4,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
 		char* param8, int* param9, char* param10, char* param11,
-		uint param12, br5* param13, ulong param14);
+		uint param12, Guid* param13, ulong param14);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -356,26 +356,26 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bw3* a(bxd* param0, bwk param1, bwp param2);
+	public static extern unsafe HBITMAP__* a(bxd* param0, bwk param1, bwp param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bwk param1, bwo param2,
-		bwp param3, bsb** param4, int* param5);
+		bwp param3, HINSTANCE__** param4, int* param5);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bwv a(bxd* param0);
+	public static extern unsafe HostKind a(bxd* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(bxd* param0, bwv param1);
+	public static extern unsafe void a(bxd* param0, HostKind param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bw5* param1);
+	public static extern unsafe bool a(bxd* param0, DownloadRequest* param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -470,28 +470,28 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxe* param1,
-		bsd* param2, char* param3, char* param4, char* param5,
+		HWND__* param2, char* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
 		[MarshalAs(UnmanagedType.U1)] bool param8,
 		[MarshalAs(UnmanagedType.U1)] bool param9,
 		[MarshalAs(UnmanagedType.U1)] bool param10,
 		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
-		int* param13, bwu* param14, char* param15, br5* param16);
+		int* param13, bwu* param14, char* param15, Guid* param16);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxi* param1,
-		bsd* param2, char* param3, char* param4,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
-		char* param8, int* param9, char* param10, br5* param11);
+		char* param8, int* param9, char* param10, Guid* param11);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxb* param1,
-		bsd* param2, char* param3, char* param4, char* param5,
+		HWND__* param2, char* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
 		[MarshalAs(UnmanagedType.U1)] bool param8,
@@ -499,22 +499,22 @@ internal partial class Module1 {
 		[MarshalAs(UnmanagedType.U1)] bool param10,
 		[MarshalAs(UnmanagedType.U1)] bool param11, char* param12,
 		int* param13, bwu* param14, char* param15, char* param16,
-		uint param17, br5* param18, ulong param19);
+		uint param17, Guid* param18, ulong param19);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxc* param1,
-		bsd* param2, char* param3, char* param4,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5, char* param6, char* param7,
 		char* param8, int* param9, char* param10, char* param11,
-		uint param12, br5* param13, ulong param14);
+		uint param12, Guid* param13, ulong param14);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxb* param1, char* param2,
-		bsd* param3, char* param4, char* param5,
+		HWND__* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
 		[MarshalAs(UnmanagedType.U1)] bool param8,
@@ -528,7 +528,7 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxe* param1, char* param2,
-		bsd* param3, char* param4, char* param5,
+		HWND__* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7);
 
@@ -536,7 +536,7 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxg* param1,
-		bsd* param2, char* param3, char* param4,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
@@ -546,7 +546,7 @@ internal partial class Module1 {
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool a(bxd* param0, bxf* param1,
-		bsd* param2, char* param3, char* param4,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6);
 
@@ -563,7 +563,7 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(bxd* param0, bsd* param1, char* param2);
+	public static extern unsafe bool a(bxd* param0, HWND__* param1, char* param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
@@ -581,138 +581,138 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* a(byk* param0, uint param1);
+	public static extern unsafe void* a(Bridge* param0, uint param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool l(byk* param0);
+	public static extern unsafe bool l(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bwl c(byk* param0);
+	public static extern unsafe bwl c(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* b(byk* param0);
+	public static extern unsafe char* b(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bw2* b(byk* param0, bwk param1, bwp param2);
+	public static extern unsafe bw2* b(Bridge* param0, bwk param1, bwp param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bw3* a(byk* param0, bwk param1, bwp param2);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bwk param1, bwo param2,
-		bwp param3, bsb** param4, int* param5);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bwv a(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void fu(byk* param0, bwv param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bxe* k(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(byk* param0, bxe* param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bxb* j(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void b(byk* param0, bxb* param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bxf* i(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(byk* param0, bxf* param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bxg* h(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(byk* param0, bxg* param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bxh* g(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void a(byk* param0, bxh* param1);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int f(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe ulong e(byk* param0);
+	public static extern unsafe HBITMAP__* a(Bridge* param0, bwk param1, bwp param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, char* param1, uint param2);
+	public static extern unsafe bool a(Bridge* param0, bwk param1, bwo param2,
+		bwp param3, HINSTANCE__** param4, int* param5);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe HostKind a(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void fu(Bridge* param0, HostKind param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxe* k(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(Bridge* param0, bxe* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxb* j(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void b(Bridge* param0, bxb* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxf* i(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(Bridge* param0, bxf* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxg* h(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(Bridge* param0, bxg* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe bxh* g(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe void a(Bridge* param0, bxh* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int f(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong e(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool d(byk* param0);
+	public static extern unsafe bool a(Bridge* param0, char* param1, uint param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool go(byk* param0);
+	public static extern unsafe bool d(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool gp(byk* param0);
+	public static extern unsafe bool go(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool gq(byk* param0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
-	 SuppressUnmanagedCodeSecurity]
-	public static extern unsafe ulong a(byk* param0, bwk param1);
+	public static extern unsafe bool gp(Bridge* param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bwk param1, ulong param2);
+	public static extern unsafe bool gq(Bridge* param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	public static extern unsafe ulong a(Bridge* param0, bwk param1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxe* param1, char* param2,
-		bsd* param3, char* param4, char* param5,
+	public static extern unsafe bool a(Bridge* param0, bwk param1, ulong param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
+	 SuppressUnmanagedCodeSecurity]
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static extern unsafe bool a(Bridge* param0, bxe* param1, char* param2,
+		HWND__* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxb* param1, char* param2,
-		bsd* param3, char* param4, char* param5,
+	public static extern unsafe bool a(Bridge* param0, bxb* param1, char* param2,
+		HWND__* param3, char* param4, char* param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
 		[MarshalAs(UnmanagedType.U1)] bool param8,
@@ -725,16 +725,16 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxf* param1,
-		bsd* param2, char* param3, char* param4,
+	public static extern unsafe bool a(Bridge* param0, bxf* param1,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxg* param1,
-		bsd* param2, char* param3, char* param4,
+	public static extern unsafe bool a(Bridge* param0, bxg* param1,
+		HWND__* param2, char* param3, char* param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5,
 		[MarshalAs(UnmanagedType.U1)] bool param6,
 		[MarshalAs(UnmanagedType.U1)] bool param7,
@@ -743,12 +743,12 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxe* param1, bxh* param2);
+	public static extern unsafe bool a(Bridge* param0, bxe* param1, bxh* param2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig),
 	 SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool a(byk* param0, bxb* param1);
+	public static extern unsafe bool a(Bridge* param0, bxb* param1);
 
 	[DllImport("kernel32.dll", EntryPoint="GetUserDefaultUILanguage", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
@@ -758,7 +758,7 @@ internal partial class Module1 {
 	[DllImport("advapi32.dll", EntryPoint="RegCloseKey", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int RegCloseKey(bxo* param0);
+	public static extern unsafe int RegCloseKey(HKEY__* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="_wcsdup", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
@@ -768,8 +768,8 @@ internal partial class Module1 {
 	[DllImport("advapi32.dll", EntryPoint="RegOpenKeyExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int RegOpenKeyExW(bxo* param0, char* param1,
-		uint param2, uint param3, bxo** param4);
+	public static extern unsafe int RegOpenKeyExW(HKEY__* param0, char* param1,
+		uint param2, uint param3, HKEY__** param4);
 
 	[DllImport("msvcrt.dll", EntryPoint="_getpid", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
@@ -779,25 +779,26 @@ internal partial class Module1 {
 	[DllImport("advapi32.dll", EntryPoint="RegQueryValueExW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int RegQueryValueExW(bxo* param0, char* param1,
+	public static extern unsafe int RegQueryValueExW(HKEY__* param0, char* param1,
 		uint* param2, uint* param3, byte* param4,
 		uint* param5);
 
 	[DllImport("user32.dll", EntryPoint="LoadBitmapW", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe bw3* LoadBitmapW(bsb* param0, char* param1);
+	public static extern unsafe HBITMAP__* LoadBitmapW(HINSTANCE__* param0,
+		char* param1);
 
 	[DllImport("ole32.dll", EntryPoint="StringFromGUID2", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int StringFromGUID2(br5* param0, char* param1,
+	public static extern unsafe int StringFromGUID2(Guid* param0, char* param1,
 		int param2);
 
 	[DllImport("user32.dll", EntryPoint="IsWindow", SetLastError=true,
 		CallingConvention=CallingConvention.StdCall),
 	 MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int IsWindow(bsd* param0);
+	public static extern unsafe int IsWindow(HWND__* param0);
 
 	[DllImport("msvcrt.dll", EntryPoint="free", SetLastError=true,
 		CallingConvention=CallingConvention.Cdecl),
@@ -881,19 +882,19 @@ internal partial class Module1 {
 	}
 
 	internal static void ResetSlotK() {
-		slotK = default(bsj.a);
+		slotK = default(Progress.State);
 	}
 
 	internal static void ResetSlotF() {
-		slotF = default(bsj.a);
+		slotF = default(Progress.State);
 	}
 
 	internal static void ResetSlotN() {
-		slotN = default(bsj.a);
+		slotN = default(Progress.State);
 	}
 
 	internal static void ResetSlotA() {
-		slotA = default(bsj.a);
+		slotA = default(Progress.State);
 	}
 
 	internal static unsafe void InitDefaultDomain(LoadContext* context) {
@@ -1193,7 +1194,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetModuleHandleOfBridge() {
-		return typeof(bsu).Module.ModuleHandle;
+		return typeof(ThisModule).Module.ModuleHandle;
 	}
 
 	[DebuggerStepThrough]
@@ -1262,7 +1263,7 @@ internal partial class Module1 {
 		);
 	}
 
-	internal static unsafe int GetShortDescription(byk* bridge, bwk kind,
+	internal static unsafe int GetShortDescription(Bridge* bridge, bwk kind,
 		char* buffer, int* length) {
 		string description;
 
@@ -1286,7 +1287,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe int GetLongDescription(byk* bridge, bwk kind,
+	internal static unsafe int GetLongDescription(Bridge* bridge, bwk kind,
 		char* buffer, int* length) {
 		string description;
 
@@ -1310,7 +1311,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void SetHostAppId(byk* bridge, bwv hostKind) {
+	internal static unsafe void SetHostAppId(Bridge* bridge, HostKind hostKind) {
 		string appId;
 
 		IntPtr callbackPtr = new IntPtr(*(int *)((byte *)bridge + 4148));
@@ -1319,7 +1320,7 @@ internal partial class Module1 {
 
 		((PickerCallbackBridge)callbackHandle.Target).MarkDone();
 
-		if (hostKind != (bwv)2) {
+		if (hostKind != (HostKind)2) {
 			appId = "<HOST_APP_ID>";
 		} else {
 			appId = "<MAIL_HOST_APP_ID>";
@@ -1332,7 +1333,7 @@ internal partial class Module1 {
 		((Picker)pickerHandle.Target).InitHostAppId(appId);
 	}
 
-	internal static unsafe DownloadListNative* CreateDownloadList(byk* bridge) {
+	internal static unsafe DownloadListNative* CreateDownloadList(Bridge* bridge) {
 		DownloadListNative* result;
 
 		try {
@@ -1384,7 +1385,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 	}
 
-	internal static unsafe UploadListNative* CreateUploadList(byk* bridge) {
+	internal static unsafe UploadListNative* CreateUploadList(Bridge* bridge) {
 		UploadListNative* result;
 
 		try {
@@ -1436,7 +1437,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 	}
 
-	internal static unsafe SharedListNative* CreateSharedList(byk* bridge) {
+	internal static unsafe SharedListNative* CreateSharedList(Bridge* bridge) {
 		SharedListNative* result;
 
 		try {
@@ -1488,7 +1489,7 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 4) = 0;
 	}
 
-	internal static unsafe bool GetUserInfo(byk* bridge, char* userBuffer,
+	internal static unsafe bool GetUserInfo(Bridge* bridge, char* userBuffer,
 		uint userLength, char* detailBuffer, uint detailLength) {
 		string user = null;
 
@@ -1509,7 +1510,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe bool Logout(byk* bridge, char* account) {
+	internal static unsafe bool Logout(Bridge* bridge, char* account) {
 		try {
 			Picker picker = GetPicker((PickerHandle*)((byte *)bridge + 4152));
 
@@ -1531,7 +1532,8 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe bool RunDownloadRequest(byk* bridge, bw5* request) {
+	internal static unsafe bool RunDownloadRequest(Bridge* bridge,
+		DownloadRequest* request) {
 		try {
 			GetCallbackOwner((GcHandleHolder*)((byte *)bridge + 4148))
 				.SetNativeTarget((bwz*)request);
@@ -1544,7 +1546,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe RegistryKey OpenRegistryKey(byk* bridge) {
+	internal static unsafe RegistryKey OpenRegistryKey(Bridge* bridge) {
 		bool isPerfData = *(int *)((byte *)bridge + 4136) == -2147483644;
 
 		Type handleType = Type.GetType("Microsoft.Win32.SafeHandles" +
@@ -1613,7 +1615,7 @@ internal partial class Module1 {
 			new string(*(char* *)((byte *)bridge + 4140)));
 	}
 
-	internal static unsafe IntPtr GetHandleOrNull(byk* bridge, bsd* window) {
+	internal static unsafe IntPtr GetHandleOrNull(Bridge* bridge, HWND__* window) {
 		if (window != null && IsWindow(window) == 0) {
 			return IntPtr.Zero;
 		}
@@ -1886,7 +1888,7 @@ internal partial class Module1 {
 		return (SharedList)handle.Target;
 	}
 
-	internal static unsafe void WriteSystemTime(by6* target, DateTime time) {
+	internal static unsafe void WriteSystemTime(SYSTEMTIME* target, DateTime time) {
 		*(short *)target = (short)time.Year;
 		*(short *)((byte *)target + 2) = (short)time.Month;
 		*(short *)((byte *)target + 4) = (short)time.DayOfWeek;
