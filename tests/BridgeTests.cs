@@ -1,11 +1,12 @@
 using CloudStoragePicker;
+using Microsoft.Win32;
 using System;
 using System.Runtime.CompilerServices;
 using Xunit;
 
 // The bridge's jobs, each through a bridge as CreateBridge joins it.
 public unsafe class BridgeTests : IDisposable {
-    private readonly Bridge* bridge = Module1.CreateBridge(unchecked((int)0x80000001), null);
+    private readonly Bridge* bridge = Module1.CreateBridge((int)RegistryHive.CurrentUser, null);
 
     public void Dispose() {
         Module1.FreeBridge(bridge);

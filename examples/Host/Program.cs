@@ -1,6 +1,7 @@
 // The host's part, as the native editor plays it: creates the bridge and
 // runs each of its jobs once, printing what comes back.
 // Usage: Host.exe <host-kind> <semicolon-list> <date-time>
+using Microsoft.Win32;
 using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
@@ -8,7 +9,7 @@ using System.Runtime.InteropServices;
 unsafe internal static class Program {
     private static void Main(string[] args) {
         char* keyPath = (char*)Marshal.StringToHGlobalUni(@"Software\DraveVia\Host");
-        Bridge* bridge = Module1.CreateBridge(unchecked((int)0x80000001), keyPath);
+        Bridge* bridge = Module1.CreateBridge((int)RegistryHive.CurrentUser, keyPath);
 
         PrintDescription("short", bridge, &Module1.GetShortDescription);
         PrintDescription("long", bridge, &Module1.GetLongDescription);

@@ -113,14 +113,11 @@ internal partial class Module1 {
 
 	internal static unsafe void RunExitList(delegate*<void>* begin,
 		delegate*<void>* end) {
-		delegate*<void>* first =
-			(delegate*<void>*)_decode_pointer((void *)begin);
-		delegate*<void>* last =
-			(delegate*<void>*)_decode_pointer((void *)end);
+		delegate*<void>* first = (delegate*<void>*)_decode_pointer(begin);
+		delegate*<void>* last = (delegate*<void>*)_decode_pointer(end);
 
 		while (--last >= first) {
-			delegate*<void> callback =
-				(delegate*<void>)_decode_pointer((void *)*last);
+			delegate*<void> callback = (delegate*<void>)_decode_pointer(*last);
 
 			if (callback != null) {
 				callback();
@@ -219,6 +216,6 @@ internal partial class Module1 {
 		FreeCallbackHandle((GcHandleHolder*)((byte *)bridge + 4148));
 		FreePickerHandle((PickerHandle*)((byte *)bridge + 4152));
 
-		OperatorDelete((void *)bridge);
+		OperatorDelete(bridge);
 	}
 }

@@ -1061,7 +1061,7 @@ internal partial class Module1 {
 		if (handleSlot != null) {
 			IntPtr handlePtr = new IntPtr(handleSlot);
 
-			return (ValueType)GCHandle.FromIntPtr(handlePtr);
+			return GCHandle.FromIntPtr(handlePtr);
 		} else {
 			return null;
 		}
@@ -1157,11 +1157,9 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal static unsafe int InitAuxBuffer() {
-		bool expected = true;
-
 		int result = 0;
 
-		if (EnterScopeChecked() == expected) {
+		if (EnterScopeChecked()) {
 			IntPtr memory = Marshal.AllocHGlobal(128);
 
 			auxBufferPtr =
@@ -1178,9 +1176,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal static unsafe int InitBuffer() {
-		bool expected = true;
-
-		if (EnterScopeChecked() == expected) {
+		if (EnterScopeChecked()) {
 			IntPtr memory = Marshal.AllocHGlobal(128);
 
 			bufferPtr = (delegate*<void>*)_encode_pointer((void *)memory);
@@ -1206,7 +1202,7 @@ internal partial class Module1 {
 
 		ModuleHandle module = GetModuleHandleOfBridge();
 
-		methodHandle = module.ResolveMethodHandle((int)(void *)token);
+		methodHandle = module.ResolveMethodHandle((int)token);
 		functionPtr = methodHandle.GetFunctionPointer();
 
 		return (delegate*<void*>)functionPtr.ToPointer();
@@ -1349,7 +1345,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				OperatorDelete((void *)memory);
+				OperatorDelete(memory);
 
 				throw;
 			}
@@ -1370,10 +1366,10 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 
 		if ((flags & 1) != 0) {
-			OperatorDelete((void *)list);
+			OperatorDelete(list);
 		}
 
-		return (void *)list;
+		return list;
 	}
 
 	internal static unsafe void FreeDownloadListHandle(DownloadListNative* list) {
@@ -1401,7 +1397,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				OperatorDelete((void *)memory);
+				OperatorDelete(memory);
 
 				throw;
 			}
@@ -1422,10 +1418,10 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 8) = 0;
 
 		if ((flags & 1) != 0) {
-			OperatorDelete((void *)list);
+			OperatorDelete(list);
 		}
 
-		return (void *)list;
+		return list;
 	}
 
 	internal static unsafe void FreeUploadListHandle(UploadListNative* list) {
@@ -1453,7 +1449,7 @@ internal partial class Module1 {
 
 				return result;
 			} catch {
-				OperatorDelete((void *)memory);
+				OperatorDelete(memory);
 
 				throw;
 			}
@@ -1474,10 +1470,10 @@ internal partial class Module1 {
 		*(int *)((byte *)list + 4) = 0;
 
 		if ((flags & 1) != 0) {
-			OperatorDelete((void *)list);
+			OperatorDelete(list);
 		}
 
-		return (void *)list;
+		return list;
 	}
 
 	internal static unsafe void FreeSharedListHandle(SharedListNative* list) {
@@ -1547,7 +1543,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe RegistryKey OpenRegistryKey(Bridge* bridge) {
-		bool isPerfData = *(int *)((byte *)bridge + 4136) == -2147483644;
+		bool isPerfData = *(int *)((byte *)bridge + 4136) == (int)RegistryHive.PerformanceData;
 
 		Type handleType = Type.GetType("Microsoft.Win32.SafeHandles" +
 			".SafeRegistryHandle");
@@ -1620,9 +1616,7 @@ internal partial class Module1 {
 			return IntPtr.Zero;
 		}
 
-		IntPtr result = (IntPtr)window;
-
-		return result;
+		return (IntPtr)window;
 	}
 
 	[DebuggerStepThrough]
