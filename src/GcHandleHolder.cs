@@ -4,9 +4,9 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size=4)]
 unsafe internal struct GcHandleHolder {
     public static void CopyHandle(GcHandleHolder* target, GcHandleHolder* source) {
-        GCHandle gch1 = (GCHandle)new System.IntPtr(*(int*)source);
-        IntPtr pointer2 = (IntPtr)GCHandle.Alloc(gch1.Target);
-        *(int*)target = pointer2.ToInt32();
+        GCHandle sourceHandle = (GCHandle)new System.IntPtr(*(int*)source);
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(sourceHandle.Target);
+        *(int*)target = handlePtr.ToInt32();
     }
 
     public static void ReleaseHandle(GcHandleHolder* holder) {

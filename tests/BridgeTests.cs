@@ -4,7 +4,8 @@ using System;
 using System.Runtime.CompilerServices;
 using Xunit;
 
-// The bridge's jobs, each through a bridge as CreateBridge joins it.
+// What the host asks of the bridge, each through a bridge that CreateBridge
+// makes.
 public unsafe class BridgeTests : IDisposable {
     private readonly Bridge* bridge = Module1.CreateBridge((int)RegistryHive.CurrentUser, null);
 
