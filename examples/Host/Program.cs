@@ -1,5 +1,5 @@
 // The host's part, as the native editor plays it: creates the bridge and
-// runs each of its jobs once, printing what comes back.
+// calls each of its functions once, printing what comes back.
 // Usage: Host.exe <host-kind> <semicolon-list> <date-time>
 using Microsoft.Win32;
 using System;
